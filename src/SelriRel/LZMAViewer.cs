@@ -10,6 +10,7 @@ namespace SelriRel{
         private int compSize;
         private int numLZMAParts;
         private int[] lzmaPartStart = new int[1000];
+        private int partStart;
 
         public LZMAViewer(ref byte[] rawData_, Parent ourParent_) : base(ref rawData_, ourParent_) {
             findLZMAParts();
@@ -41,24 +42,24 @@ namespace SelriRel{
 
         public override void showPartHeader() {
             lines[linePos++] = "LZMA header:";
-            displayHexCode(ref lines, ref linePos, rawData, 0, 13);
+            displayHexCode(ref lines, ref linePos, rawData, partStart, 13);
             if (linePos >= lines.Length)
                 Array.Resize(ref lines, lines.Length + 1024);
             linePos++;
-            decompSize = (int)BitConverter.ToUInt32(rawData, 5);
-            compSize = (int)BitConverter.ToUInt32(rawData, 9);
-            int propertyDigit = rawData[0];
+            decompSize = (int)BitConverter.ToUInt32(rawData, partStart + 5);
+            compSize = (int)BitConverter.ToUInt32(rawData, partStart + 9);
+            int propertyDigit = rawData[partStart];
             if (propertyDigit >= (9 * 5 * 5)) { // invalid value
                 MessageBox.Show("Incorrect LZMA properties");
             }
             lines[linePos++] = string.Format("# literal context bits: {0}", propertyDigit % 9);
             propertyDigit /= 9;
-            lines[linePos++] = string.Format("# literal pos bits:     {0}", propertyDigit / 5);
-            lines[linePos++] = string.Format("# pos bits:             {0}", propertyDigit % 5);
+            lines[linePos++] = string.Format("# literal pos bits:     {0}", propertyDigit % 5);
+            lines[linePos++] = string.Format("# pos bits:             {0}", propertyDigit / 5);
 
-            lines[linePos++] = string.Format("Dictionary size:        {0} ({1})", BitConverter.ToString(rawData, 1, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 1));
-            lines[linePos++] = string.Format("Length uncompressed:    {0} ({1})", BitConverter.ToString(rawData, 5, 4).Replace("-", " "), decompSize);
-            lines[linePos++] = string.Format("Length compressed:      {0} ({1})", BitConverter.ToString(rawData, 9, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 9));
+            lines[linePos++] = string.Format("Dictionary size:        {0} ({1})", BitConverter.ToString(rawData, partStart + 1, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, partStart + 1));
+            lines[linePos++] = string.Format("Length uncompressed:    {0} ({1})", BitConverter.ToString(rawData, partStart + 5, 4).Replace("-", " "), decompSize);
+            lines[linePos++] = string.Format("Length compressed:      {0} ({1})", BitConverter.ToString(rawData, partStart + 9, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, partStart + 9));
             linePos += 2;
             lines[linePos++] = "File content:";
         }
@@ -67,7 +68,7 @@ namespace SelriRel{
             showPartHeader();
             if (decompSize < 0)
                 throw new SevenZip.DataErrorException();
-            System.IO.MemoryStream inStream = new System.IO.MemoryStream(rawData);
+            System.IO.MemoryStream inStream = new System.IO.MemoryStream(rawData, partStart, rawData.Length - partStart);
             processedData = new byte[decompSize];
             System.IO.MemoryStream outStream = new System.IO.MemoryStream(processedData);
 
@@ -98,8 +99,12 @@ namespace SelriRel{
         public override void showLZMAPart() {
             if (timer1.Enabled) return;
             int part = (int)(partSelector.Value) - 1;
-            compSize = (int)BitConverter.ToUInt32(rawData, lzmaPartStart[part] + 9);
-            decompSize = (int)BitConverter.ToUInt32(rawData, 29);
+            partStart = lzmaPartStart[part];
+            compSize = (int)BitConverter.ToUInt32(rawData, partStart + 9);
+            decompSize = (int)BitConverter.ToUInt32(rawData, partStart + 5);
+            lines = new string[24];
+            linePos = 0;
+            contentLoaded = false;
             System.Threading.Thread thread = new System.Threading.Thread(() => {
                 getContent();
             });
