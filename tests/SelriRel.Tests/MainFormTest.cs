@@ -46,8 +46,12 @@ namespace SelriRel.Tests
         {
             Label name = Gui.Get<TableLayoutPanel>(form, "fileTable").Controls.OfType<Label>().First(l => l.Text == partName);
             Gui.Raise(name, "OnDoubleClick", EventArgs.Empty);
-            ArchivePart part = Gui.Get<Archive>(form, "ourArchive").archiveParts.First(p => p.fileName == partName);
-            return Loaded(Gui.Get<HexViewer>(part, "visualization"));
+            return Loaded(Gui.Get<HexViewer>(Part(partName), "visualization"));
+        }
+
+        internal ArchivePart Part(string name)
+        {
+            return Gui.Get<Archive>(form, "ourArchive").archiveParts.First(p => p.fileName == name);
         }
 
         internal static HexViewer Loaded(HexViewer viewer)

@@ -46,11 +46,6 @@ namespace SelriRel.Tests
             return viewer.visualization;
         }
 
-        ArchivePart Part(string name)
-        {
-            return Gui.Get<Archive>(form, "ourArchive").archiveParts.First(p => p.fileName == name);
-        }
-
         string SaveAndReopen()
         {
             string saved = Path.Combine(Gui.NewFolder(), "saved.GEL");
