@@ -82,11 +82,11 @@ namespace SelriRel{
         }
 
         public override void putContent() {
-            Array.Resize(ref rawData, processedData.Length);
             MemoryStream inStream = new MemoryStream(processedData);
-            MemoryStream outStream = new MemoryStream(rawData);
+            MemoryStream outStream = new MemoryStream();
 
             long compSize = Compresser.CompressFileLZMA(inStream, outStream);
+            rawData = outStream.ToArray();
             Array.Resize(ref rawData, (int)compSize + 9 + 4);
             Array.Copy(BitConverter.GetBytes((uint)compSize), 0, rawData, 9, 4);
             lines = new string[24];

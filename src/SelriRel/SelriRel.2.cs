@@ -37,8 +37,8 @@ namespace SelriRel
         {
             fileName.Text = openFileDialog1.FileName;
             readArchive();
-            saveFWfile.Enabled = true;
-            extractFiles.Enabled = true;
+            saveFWfile.Enabled = ourArchive.deviceName.Equals("DS1000Z");
+            extractFiles.Enabled = ourArchive.deviceName.Equals("DS1000Z");
         }
 
         private void readArchive()
@@ -107,7 +107,10 @@ namespace SelriRel
 
         private void extractFiles_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
             if (! string.IsNullOrWhiteSpace(folderBrowserDialog1.SelectedPath))
             {
                 outFolder = folderBrowserDialog1.SelectedPath;

@@ -25,7 +25,7 @@ namespace SelriRel
         public Archive(string fileName_)
         {
             fileName = fileName_;
-            FileStream fs = new FileStream(fileName, FileMode.Open);
+            MemoryStream fs = new MemoryStream(File.ReadAllBytes(fileName));
 
             fs.Read(header, 0, 40);
 
@@ -144,8 +144,8 @@ namespace SelriRel
             uint newVer = UInt32.Parse(versionString.Replace(".", ""));
             byte[] newVerBytes = BitConverter.GetBytes(newVer);
             //set the footer from the new file.            
-            archiveParts[nArchParts-1] = newArchive.archiveParts[nArchParts-1];
-            for (int i=0;i< nArchParts;i++) //update the version number in all the files
+            archiveParts[nArchParts-1] = newArchive.archiveParts[newArchive.nArchParts-1];
+            for (int i=0;i< nArchParts-1;i++) //update the version number in all the files but the footer
             {
                 Array.Copy(newVerBytes, 0, archiveParts[i].rawData, 16, 4);
             }

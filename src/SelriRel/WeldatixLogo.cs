@@ -54,15 +54,15 @@ namespace SelriRel
             pictureBox1.Image = myBitmap;
         }
 
-        public void getBitmap(ref byte[] buffer, int bufPos, int len)
+        public bool getBitmap(ref byte[] buffer, int bufPos, int len)
         {
             int size = myBitmap.Width * myBitmap.Height * 2;
             // Only writes when len equals width*height*2; an image of any other size leaves buffer
-            // unchanged.
+            // unchanged and returns false.
             if (len != size)
             {
                 MessageBox.Show(string.Format("Wrong image size: {0}\r\nShould be: {1}", size, len));
-                return;
+                return false;
             }
 
             for (int j = 0; j < myBitmap.Height; j++)
@@ -80,6 +80,7 @@ namespace SelriRel
                     bufPos++;
                 }
             }
+            return true;
         }
 
         private void loadImage_Click(object sender, EventArgs e)
@@ -90,11 +91,19 @@ namespace SelriRel
         private void openFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
             fileName.Text = openFileDialog1.FileName;
-            Image image = Image.FromFile(fileName.Text);
-            pictureBox1.Image = image;
-            myBitmap = new Bitmap(image);
-            getBitmap(ref rawData, 0, rawData.Length);
-            ourParent.doUpdate(rawData);
+            using (Image image = Image.FromFile(fileName.Text))
+            {
+                myBitmap = new Bitmap(image);
+            }
+            pictureBox1.Image = myBitmap;
+            if (getBitmap(ref rawData, 0, rawData.Length))
+            {
+                ourParent.doUpdate(rawData);
+            }
+            else
+            {
+                displayBitmap(); //keep showing the logo that stays in the firmware
+            }
         }
 
         private void saveImage_Click(object sender, EventArgs e)

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -69,6 +71,12 @@ namespace SelriRel.Tests
             Open(Firmware.Write(StandardFile()));
             string folder = Gui.NewFolder();
             Gui.Get<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = folder;
+
+            // a cancelled folder choice extracts nothing
+            Gui.CloseDialog("DialogForm", () => Gui.Get<Button>(form, "extractFiles").PerformClick(), DialogResult.Cancel);
+            Thread.Sleep(1000);
+            Assert.Empty(Directory.GetFileSystemEntries(folder));
+
             Gui.CloseDialog("DialogForm", () => Gui.Get<Button>(form, "extractFiles").PerformClick());
 
             string sys = Path.Combine(folder, "sys");
@@ -81,6 +89,22 @@ namespace SelriRel.Tests
             Assert.Equal(Firmware.BootImage(), read("SparrowBootloader.sb"));
             Assert.Equal(Firmware.Footer, read("footer"));
             Assert.Equal(new[] { "1", "2", "7" }, File.ReadAllLines(Path.Combine(sys, "footer.int32")));
+        }
+
+        [Fact]
+        public void ChangeVersionTakesTheVersionAndFooterOfTheOtherFile()
+        {
+            Open(Firmware.Write(Firmware.Build("DS1000Z", Tuple.Create("/sys/app.bin", Firmware.Part(Firmware.App, false)))));
+            byte[] other = StandardFile(); // more parts than the open file
+            Encoding.ASCII.GetBytes("05").CopyTo(other, 22);
+            other[other.Length - 4] = 9;
+            string message = Gui.CloseDialog("MessageBox", () => Gui.ChooseFile(form, "differentVersionFile", Firmware.Write(other)), DialogResult.Yes);
+
+            Assert.Contains("from 00.04.04.03.02 to 00.04.05.03.02", message);
+            Assert.Equal("00.04.05.03.02", Gui.Get<Label>(form, "fwVersion").Text);
+            Assert.Equal(new[] { "/sys/app.bin", "/sys/footer" }, Gui.Get<Archive>(form, "ourArchive").archiveParts.Select(part => part.fileName));
+            Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0, 9, 0, 0, 0 }, Part("/sys/footer").rawData);
+            Assert.Equal(4050302u, BitConverter.ToUInt32(Part("/sys/app.bin").rawData, 16));
         }
 
         [Fact]

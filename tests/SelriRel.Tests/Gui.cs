@@ -55,9 +55,9 @@ namespace SelriRel.Tests
             Application.DoEvents();
         }
 
-        // runs action and closes the dialog that it shows, a form whose type is named dialogType;
+        // runs action and answers the dialog that it shows, a form whose type is named dialogType;
         // returns the dialog's texts
-        public static string CloseDialog(string dialogType, Action action)
+        public static string CloseDialog(string dialogType, Action action, DialogResult answer = DialogResult.OK)
         {
             string texts = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -68,7 +68,7 @@ namespace SelriRel.Tests
                 {
                     timer.Stop();
                     texts = string.Join("|", dialog.GetType().GetFields(Any).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(dialog)));
-                    dialog.Close();
+                    dialog.DialogResult = answer;
                 }
             };
             timer.Start();
