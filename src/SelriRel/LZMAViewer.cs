@@ -86,7 +86,7 @@ namespace SelriRel{
             MemoryStream outStream = new MemoryStream();
 
             long compSize = Compresser.CompressFileLZMA(inStream, outStream);
-            rawData = outStream.ToArray();
+            rawData = outStream.GetBuffer();
             Array.Resize(ref rawData, (int)compSize + 9 + 4);
             Array.Copy(BitConverter.GetBytes((uint)compSize), 0, rawData, 9, 4);
             lines = new string[24];

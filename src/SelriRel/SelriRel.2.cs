@@ -36,18 +36,18 @@ namespace SelriRel
         private void openFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
             fileName.Text = openFileDialog1.FileName;
-            readArchive();
-            saveFWfile.Enabled = ourArchive.deviceName.Equals("DS1000Z");
-            extractFiles.Enabled = ourArchive.deviceName.Equals("DS1000Z");
+            bool accepted = readArchive();
+            saveFWfile.Enabled = accepted;
+            extractFiles.Enabled = accepted;
         }
 
-        private void readArchive()
+        private bool readArchive()
         {
             ourArchive = new Archive(fileName.Text);
             if (! ourArchive.deviceName.Equals("DS1000Z"))
             {
                 MessageBox.Show(string.Format("Wrong device type: found {0} should be DS1000Z", ourArchive.deviceName, ourArchive.deviceName)); ;
-                return;
+                return false;
             }
             deviceName.Text = ourArchive.deviceName;
             fwVersion.Text = ourArchive.versionString;
@@ -85,6 +85,7 @@ namespace SelriRel
                 logger.Show();
             }
             changeVersion.Enabled = true;
+            return true;
         }
 
         private void enterCRCinTable(int column, uint crc1, uint crc2)
