@@ -55,7 +55,7 @@ namespace SelriRel
             this.openInputFile.TabIndex = 0;
             this.openInputFile.Text = "open firmware file";
             this.openInputFile.UseVisualStyleBackColor = true;
-            this.openInputFile.Click += new System.EventHandler(this.button1_Click);
+            this.openInputFile.Click += new System.EventHandler(this.openInputFile_Click);
             // 
             // openFileDialog1
             // 
@@ -231,7 +231,7 @@ namespace SelriRel
             this.Controls.Add(this.openInputFile);
             this.Name = "SelriRel";
             this.Text = "Selrirel";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.SelriRel_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 

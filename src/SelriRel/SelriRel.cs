@@ -19,7 +19,7 @@ namespace SelriRel
             logger = new Logger();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void openInputFile_Click(object sender, EventArgs e)
         {
             openFileDialog1.ShowDialog();
         }
@@ -123,7 +123,7 @@ namespace SelriRel
             }
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void SelriRel_Load(object sender, EventArgs e)
         {
             initFileTable();
         }
