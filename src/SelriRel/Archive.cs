@@ -131,9 +131,9 @@ namespace SelriRel
         }
         public void showHex()
         {            
-            HexViewer arhiveHex = new HexViewer(File.ReadAllBytes(fileName));
-            arhiveHex.Text = fileName;
-            arhiveHex.Show();
+            HexViewer archiveHex = new HexViewer(File.ReadAllBytes(fileName));
+            archiveHex.Text = fileName;
+            archiveHex.Show();
         }
         public void setNewVersion(Archive newArchive)
         {
@@ -283,17 +283,17 @@ namespace SelriRel
             }
             if(isFooter)
             {
-                HexViewer ft = new HexViewer(rawData);
-                ft.Text = fileName;
-                this.visualization = ft;
+                HexViewer footerHex = new HexViewer(rawData);
+                footerHex.Text = fileName;
+                this.visualization = footerHex;
                 visualization.Show();
                 return;
             }
             if(fileName.Contains("SparrowBootloader"))
             {
-                SBformatViewer sbthis = new SBformatViewer(ref rawData, this);
-                sbthis.Text = fileName;
-                this.visualization = sbthis;
+                SBformatViewer sbViewer = new SBformatViewer(ref rawData, this);
+                sbViewer.Text = fileName;
+                this.visualization = sbViewer;
                 visualization.Show();
                 return;
             }

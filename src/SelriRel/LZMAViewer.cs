@@ -20,15 +20,15 @@ namespace SelriRel{
 
         private void findLZMAParts() {
             lzmaPartStart[0] = 0;
-            int prevCompSize = compSize;
+            int curCompSize = compSize;
             while (lzmaPartStart[numLZMAParts] < rawData.Length) {
                 int start = lzmaPartStart[numLZMAParts];
                 if (rawData.Length - start < 13) break;
-                prevCompSize = (int)BitConverter.ToUInt32(rawData, start + 9);
-                if (prevCompSize < 0) break;
+                curCompSize = (int)BitConverter.ToUInt32(rawData, start + 9);
+                if (curCompSize < 0) break;
                 if (numLZMAParts + 1 >= lzmaPartStart.Length)
                     Array.Resize(ref lzmaPartStart, lzmaPartStart.Length * 2);
-                long nextStart = (long)start + prevCompSize + 13;
+                long nextStart = (long)start + curCompSize + 13;
                 lzmaPartStart[numLZMAParts + 1] = (int)Math.Min(nextStart, (long)rawData.Length);
                 numLZMAParts++;
             }

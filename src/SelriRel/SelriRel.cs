@@ -180,10 +180,10 @@ namespace SelriRel
         private void viewHex_DoubleClick(object sender, EventArgs e)
         {
             // show hex of the selected section
-            var fN = ((Label)sender).Text;
+            var partName = ((Label)sender).Text;
             for (int k = 0; k < ourArchive.nArchParts; k++)
             {
-                if (fN.Equals(ourArchive.archiveParts[k].fileName))
+                if (partName.Equals(ourArchive.archiveParts[k].fileName))
                 {
                     ourArchive.archiveParts[k].showHex();
                     return;

@@ -69,14 +69,14 @@ namespace SelriRel
             {
                 for (int i = 0; i < myBitmap.Width; i++)
                 {
-                    Color cc = myBitmap.GetPixel(i, j);
-                    buffer[bufPos] = (byte)(cc.B >> 3);
+                    Color pixel = myBitmap.GetPixel(i, j);
+                    buffer[bufPos] = (byte)(pixel.B >> 3);
                     // Inverse of the decode: green bits 2-4 go to the top of the low byte, bits
                     // 5-7 to the bottom of the high byte.
-                    buffer[bufPos] += (byte)((cc.G & 0b00011100) << 3);
+                    buffer[bufPos] += (byte)((pixel.G & 0b00011100) << 3);
                     bufPos++;
-                    buffer[bufPos] = (byte)(cc.G >> 5);
-                    buffer[bufPos] += (byte)((cc.R) & 0b11111000);
+                    buffer[bufPos] = (byte)(pixel.G >> 5);
+                    buffer[bufPos] += (byte)((pixel.R) & 0b11111000);
                     bufPos++;
                 }
             }
