@@ -254,8 +254,8 @@ namespace SelriRel
                     crc32PartHeader,
                     crc32PartPayload));
             }
-                else
-                {
+            else
+            {
                 SelriRel.addErrorMessage(string.Format("{0}: Inconsistent checksums. File header:{1:X8} computed:{2:X8}",
                     fileName,
                     crc32PartHeader,
@@ -379,23 +379,21 @@ namespace SelriRel
         }
         public override void showPartHeader()
         {
-            {
-                lines[linePos++] = "Header:";
-                displayHexCode(ref lines, ref linePos, rawData, 0, 24);
-                if (linePos >= lines.Length)
-                {// need more lines;
-                    Array.Resize(ref lines, lines.Length + 1024);
-                }
-                linePos++;
-                lines[linePos++] = string.Format("Checksum: {0} ({1})", BitConverter.ToString(rawData, 0, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 0));
-                lines[linePos++] = string.Format("Type:     {0} ({1}) {2}", BitConverter.ToString(rawData, 4, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 4),decodeFileType((byte)rawData[4]));
-                lines[linePos++] = string.Format("Length:   {0} ({1})", BitConverter.ToString(rawData, 8, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 8));
-                lines[linePos++] = string.Format("Unknown:  {0} ({1})", BitConverter.ToString(rawData, 12, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 12));
-                lines[linePos++] = string.Format("Version:  {0} ({1:00\\.00\\.00\\.00\\.00})", BitConverter.ToString(rawData, 16, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 16));
-                lines[linePos++] = string.Format("Unknown:  {0} ({1})", BitConverter.ToString(rawData, 20, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 20));
-                linePos += 2;
-                lines[linePos++] = "File content:";
+            lines[linePos++] = "Header:";
+            displayHexCode(ref lines, ref linePos, rawData, 0, 24);
+            if (linePos >= lines.Length)
+            {// need more lines;
+                Array.Resize(ref lines, lines.Length + 1024);
             }
+            linePos++;
+            lines[linePos++] = string.Format("Checksum: {0} ({1})", BitConverter.ToString(rawData, 0, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 0));
+            lines[linePos++] = string.Format("Type:     {0} ({1}) {2}", BitConverter.ToString(rawData, 4, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 4),decodeFileType(rawData[4]));
+            lines[linePos++] = string.Format("Length:   {0} ({1})", BitConverter.ToString(rawData, 8, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 8));
+            lines[linePos++] = string.Format("Unknown:  {0} ({1})", BitConverter.ToString(rawData, 12, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 12));
+            lines[linePos++] = string.Format("Version:  {0} ({1:00\\.00\\.00\\.00\\.00})", BitConverter.ToString(rawData, 16, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 16));
+            lines[linePos++] = string.Format("Unknown:  {0} ({1})", BitConverter.ToString(rawData, 20, 4).Replace("-", " "), BitConverter.ToUInt32(rawData, 20));
+            linePos += 2;
+            lines[linePos++] = "File content:";
         }
         public override void getContent()
         {

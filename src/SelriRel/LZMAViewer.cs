@@ -20,7 +20,7 @@ namespace SelriRel{
 
         private void findLZMAParts() {
             lzmaPartStart[0] = 0;
-            int curCompSize = compSize;
+            int curCompSize;
             while (lzmaPartStart[numLZMAParts] < rawData.Length) {
                 int start = lzmaPartStart[numLZMAParts];
                 if (rawData.Length - start < 13) break;
@@ -29,7 +29,7 @@ namespace SelriRel{
                 if (numLZMAParts + 1 >= lzmaPartStart.Length)
                     Array.Resize(ref lzmaPartStart, lzmaPartStart.Length * 2);
                 long nextStart = (long)start + curCompSize + 13;
-                lzmaPartStart[numLZMAParts + 1] = (int)Math.Min(nextStart, (long)rawData.Length);
+                lzmaPartStart[numLZMAParts + 1] = (int)Math.Min(nextStart, rawData.Length);
                 numLZMAParts++;
             }
             if (numLZMAParts > 1) {

@@ -46,7 +46,7 @@ namespace SelriRel
             ourArchive = new Archive(fileName.Text);
             if (! ourArchive.deviceName.Equals("DS1000Z"))
             {
-                MessageBox.Show(string.Format("Wrong device type: found {0} should be DS1000Z", ourArchive.deviceName, ourArchive.deviceName)); ;
+                MessageBox.Show(string.Format("Wrong device type: found {0} should be DS1000Z", ourArchive.deviceName));
                 return false;
             }
             deviceName.Text = ourArchive.deviceName;

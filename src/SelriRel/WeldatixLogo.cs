@@ -76,7 +76,7 @@ namespace SelriRel
                     buffer[bufPos] += (byte)((pixel.G & 0b00011100) << 3);
                     bufPos++;
                     buffer[bufPos] = (byte)(pixel.G >> 5);
-                    buffer[bufPos] += (byte)((pixel.R) & 0b11111000);
+                    buffer[bufPos] += (byte)(pixel.R & 0b11111000);
                     bufPos++;
                 }
             }
