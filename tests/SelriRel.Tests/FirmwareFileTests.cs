@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SelriRel.Tests
 {
-    // Issue 2: open, save, extract and view, from the program's main form.
+    // Open, save, extract and view, from the program's main form.
     public class FirmwareFileTests : MainFormTest
     {
         [Fact]

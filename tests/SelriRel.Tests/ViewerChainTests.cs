@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SelriRel.Tests
 {
-    // Issue 3: the LZMA and logo viewers, opened from the part viewers, and their changes carried back.
+    // The LZMA and logo viewers, opened from the part viewers, and their changes carried back.
     public class ViewerChainTests : MainFormTest
     {
         // an 800 x 480 logo, two bytes a pixel, low byte first, colour chosen by the pixel's position
